@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+/// <summary>
+/// Fires OnAllActive when every listed activator is active.
+/// </summary>
+public class ActivatorManager : MonoBehaviour
+{
+    [SerializeField] Activator[] toggleActivators;
+    [SerializeField] UnityEvent OnAllActive;
+
+    /// <summary>
+    /// Needs to be called whenever a switch changes. An empty list counts as all active.
+    /// </summary>
+    public void Check()
+    {
+        bool allactive = true;
+        foreach (Activator ap in toggleActivators)
+        {
+            if (!ap.isActive)
+            {
+                allactive = false;
+                break;
+            }
+        }
+        if (allactive) OnAllActive.Invoke();
+    }
+}
