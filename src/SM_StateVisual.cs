@@ -1,6 +1,5 @@
 using TMPro;
 using UnityEngine;
-using UnityEngine.Rendering;
 
 /// <summary>
 /// Shows one State's name and active sprite, refreshed each frame.

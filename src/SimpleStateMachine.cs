@@ -64,7 +64,7 @@ public class StateMachine : MonoBehaviour {
     /// The first array entry becomes the current state; its UnityEvent OnState runs only here,
     /// never on later transitions.
     /// </summary>
-    public void SetStates(State[] newStates) {
+    public void SetStates(params State[] newStates) {
         states = newStates;
 
         if(states.Length > 0) {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Rendering;
 
 /// <summary>
 /// A slot that takes the nearest StateBlock and uses it to fill state.
