@@ -32,19 +32,20 @@ public class EnemyTests
     {
         EnemyController enemy = null;
         LocationZone zone = null;
+        int patrols = 0;
         Load(() =>
         {
             zone = Zone(14, 1, 10);
-            enemy = Enemy(Obj("Enemy", 14, 1), zone, null);
+            enemy = Enemy(Obj("Enemy", 14, 1), zone, null).Set("OnFinding", Event(() => patrols++));
         });
         Run(0.2f);
 
         zone.gameObject.SetActive(false);
         Run(0.1f);
-        float x = enemy.transform.position.x;
+        (float x, int before) = (enemy.transform.position.x, patrols);
         Run(2);
         Assert.Equal(Color.gray, enemy.GetComponent<SpriteRenderer>().color);
-        Assert.Equal(x, enemy.transform.position.x);
+        Assert.Equal((x, before), (enemy.transform.position.x, patrols));
     }
 
     [Fact]

@@ -50,9 +50,6 @@ public class PlayerTests
         Load(() =>
         {
             player = Player(0, 1);
-            var interactor = player.gameObject.AddComponent<ItemInteractor>();
-            interactor.interactableLayer = 1 << ItemLayer;
-            player.Set("itemInteractor", interactor);
             once = Obj("Once", 1, 1, ItemLayer);
             Trigger<ActionInteractable>(once).Set("OnInteract", Event(() => onceCount++));
             Trigger<ActionInteractable>(Obj("Infinite", -1, 1, ItemLayer)).Set("isInfinity", true).Set("OnInteract", Event(() => infiniteCount++));
@@ -68,25 +65,24 @@ public class PlayerTests
         Assert.Equal((1, 2, 0), (onceCount, infiniteCount, farCount));
         Assert.False(once.activeSelf);
 
-        player.transform.position = new Vector3(6, 1);
-        Run(0.02f);
+        Move(player, 6);
         Assert.True(farIcon.activeSelf);
-        player.transform.position = new Vector3(10, 1);
-        Run(0.02f);
+        Move(player, 10);
         Assert.False(farIcon.activeSelf);
     }
 
     [Fact]
     public void InventoryListsItemsAndShowsTheSelectedOne()
     {
+        Player player = null;
         InventoryManager inventory = null;
         var gem = new Item { id = 1, icon = new Sprite(), title = "Gem", description = "Shiny." };
-        Load(() => inventory = Inventory(Obj("Player", 0, 1), new Item { id = 0, title = "Key" }, gem));
+        Load(() => inventory = Inventory(player = Player(0, 1), new Item { id = 0, title = "Key" }, gem));
         Run(0.02f);
         inventory.AddItemById(0);
         inventory.AddItemById(1);
 
-        inventory.ToggleInventory();
+        player.TryInventory();
         // The panel's children in order: ItemList, Icon, Title, Description.
         var panel = Object.FindObjectsOfType<InventoryInterface>().Single().transform;
         var list = panel.GetChild(0);
@@ -100,28 +96,28 @@ public class PlayerTests
         Assert.Equal(("Gem", "Shiny."), (title.text, panel.GetChild(3).GetComponent<TextMeshProUGUI>().text));
         Assert.Same(gem.icon, panel.GetChild(1).GetComponent<Image>().sprite);
 
-        inventory.ToggleInventory();
+        player.TryInventory();
         Assert.False(panel.gameObject.activeSelf);
     }
 
     [Fact]
     public void NeedItemInteractableTakesTheItemThenFires()
     {
+        Player player = null;
         InventoryManager inventory = null;
-        NeedItemInteractable door = null;
         int opened = 0;
         Load(() =>
         {
-            inventory = Inventory(Obj("Player", 0, 1), new Item { id = 0, title = "Key" });
-            door = Obj("Door", 1, 1).AddComponent<NeedItemInteractable>().Set("inventoryManager", inventory)
+            inventory = Inventory(player = Player(0, 1), new Item { id = 0, title = "Key" });
+            Trigger<NeedItemInteractable>(Obj("Door", 1, 1, ItemLayer)).Set("inventoryManager", inventory)
                 .Set("OnHasNeedItem", Event(() => opened++));
         });
         Run(0.02f);
 
-        door.Interact();
+        player.TryAction();
         Assert.Equal(0, opened);
         inventory.AddItemById(0);
-        door.Interact();
+        player.TryAction();
         Assert.Equal(1, opened);
         Assert.Empty(inventory.items);
     }

@@ -68,10 +68,25 @@ static class Scene
             .Set("groundLayer", (LayerMask)(1 << GroundLayer)).Set("groundCheckSpot", groundCheck.transform);
     }
 
-    public static Player Player(float x, float y) => Walker(Obj("Player", x, y)).gameObject.AddComponent<Player>();
-
-    public static InventoryManager Inventory(GameObject owner, params Item[] itemList)
+    /// <summary>Sets the position and runs a frame, so that triggers see the move.</summary>
+    public static void Move(Component body, float x, float y = 1)
     {
+        body.transform.position = new Vector3(x, y);
+        Run(0.02f);
+    }
+
+    /// <summary>A walking player that uses what lies on the item layer.</summary>
+    public static Player Player(float x, float y)
+    {
+        var body = Walker(Obj("Player", x, y)).gameObject;
+        var interactor = body.AddComponent<ItemInteractor>();
+        interactor.interactableLayer = 1 << ItemLayer;
+        return body.AddComponent<Player>().Set("itemInteractor", interactor);
+    }
+
+    public static InventoryManager Inventory(Player player, params Item[] itemList)
+    {
+        var owner = player.gameObject;
         var slot = Engine.Prefab("ItemSlot");
         slot.AddComponent<RectTransform>();
         slot.AddComponent<ItemInterface>().Set("iconImage", slot.AddComponent<Image>())
@@ -87,6 +102,7 @@ static class Scene
             .Set("TitleText", Obj("Title", 0, 0, 0, panel).AddComponent<TextMeshProUGUI>())
             .Set("DescriptionText", Obj("Description", 0, 0, 0, panel).AddComponent<TextMeshProUGUI>()));
         panel.SetActive(false);
+        player.Set("inventoryManager", inventory);
         return inventory;
     }
 

@@ -26,19 +26,15 @@ public class WorldTests
         Run(0.02f);
         Assert.True(lockIcon.activeSelf);
 
-        crate.transform.position = new Vector3(0, 1);
-        Run(0.02f);
+        Move(crate, 0);
         Assert.True(anyBody.isOpen);
-        crate.transform.position = new Vector3(10, 1);
-        Run(0.02f);
+        Move(crate, 10);
         Assert.False(anyBody.isOpen);
         Assert.False(onlyPlayer.isOpen);
-        player.transform.position = new Vector3(10, 1);
-        Run(0.02f);
+        Move(player, 10);
         Assert.True(onlyPlayer.isOpen);
 
-        player.transform.position = new Vector3(20, 1);
-        Run(0.02f);
+        Move(player, 20);
         Assert.False(locked.isOpen);
         locked.SetLock(false);
         Assert.False(lockIcon.activeSelf);
@@ -177,11 +173,7 @@ public class WorldTests
                 .Set("OnEnter", Event(() => infiniteEnters++)).Set("OnLeave", Event(() => infiniteLeaves++));
         });
 
-        foreach (float x in new[] { 0f, -5f, 0f, 10f, -5f, 10f })
-        {
-            player.transform.position = new Vector3(x, 1);
-            Run(0.02f);
-        }
+        foreach (float x in new[] { 0f, -5f, 0f, 10f, -5f, 10f }) Move(player, x);
         Assert.Equal((1, 0), (enters, leaves));
         Assert.Equal((2, 1), (infiniteEnters, infiniteLeaves));
     }
@@ -202,8 +194,7 @@ public class WorldTests
         platform.transform.position = new Vector3(2, 1);
         Assert.Equal(2.5f, player.transform.position.x);
 
-        player.transform.position = new Vector3(8, 1);
-        Run(0.02f);
+        Move(player, 8);
         Assert.Null(player.transform.parent);
     }
 
@@ -258,17 +249,19 @@ public class WorldTests
             heavy.GetComponent<Rigidbody2D>().mass = 2;
         });
 
-        light.transform.position = new Vector3(0, 0.5f);
+        Move(light.transform, 0, 0.5f);
         Run(1);
         Assert.Equal((0, 1), (on, off));
-        heavy.transform.position = new Vector3(1, 0.5f);
+        Move(heavy.transform, 1, 0.5f);
+        Run(0.4f);
+        Move(heavy.transform, 1, 5);
+        Move(heavy.transform, 1, 0.5f);
         Run(0.4f);
         Assert.Equal(0, on);
         Run(0.2f);
         Assert.Equal(1, on);
         Assert.Equal("Вес на плите:3 кг", text.text);
-        heavy.transform.position = new Vector3(1, 5);
-        Run(0.04f);
+        Move(heavy.transform, 1, 5);
         Assert.Equal(2, off);
     }
 
@@ -284,12 +277,12 @@ public class WorldTests
         });
         Run(0.02f);
 
-        camera.position = new Vector3(4, 0);
-        Run(0.02f);
+        Move(camera, 4, 0);
         Assert.Equal(2, background.position.x);
-        camera.position = new Vector3(24, 0);
-        Run(0.02f);
+        Move(camera, 24, 0);
         Assert.Equal(-8, background.position.x);
+        Move(camera, 0, 0);
+        Assert.Equal(0, background.position.x);
     }
 
     [Fact]
