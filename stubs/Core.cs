@@ -30,8 +30,7 @@ namespace UnityEngine
         public static GameObject Instantiate(GameObject original, Transform parent) =>
             Engine.Activate(Engine.Clone(original, parent));
 
-        public static T[] FindObjectsOfType<T>() => Engine.objects.Where(o => o.inScene && o.activeInHierarchy)
-            .SelectMany(o => o.components.OfType<T>()).ToArray();
+        public static T[] FindObjectsOfType<T>() => Engine.Live<T>().ToArray();
 
         /// <summary>At the end of the frame, children too.</summary>
         public static void Destroy(GameObject obj) => Engine.pendingDestroy.Add(obj);

@@ -42,17 +42,18 @@ namespace UnityEngine
             frame++;
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
-            foreach (var behaviour in Live().Where(b => !b.started)) { behaviour.started = true; Send(behaviour, "Start"); }
-            foreach (var behaviour in Live()) if (behaviour.enabledNow && behaviour.started) Send(behaviour, "FixedUpdate");
+            foreach (var behaviour in Behaviours().Where(b => !b.started)) { behaviour.started = true; Send(behaviour, "Start"); }
+            foreach (var behaviour in Behaviours()) if (behaviour.enabledNow && behaviour.started) Send(behaviour, "FixedUpdate");
             Physics2D.Step(deltaTime);
-            foreach (var behaviour in Live()) if (behaviour.enabledNow && behaviour.started) Send(behaviour, "Update");
+            foreach (var behaviour in Behaviours()) if (behaviour.enabledNow && behaviour.started) Send(behaviour, "Update");
             foreach (var call in invokes.Where(i => i.time <= Time.time).ToList())
             {
                 invokes.Remove(call);
                 if (call.target) Send(call.target, call.method);
             }
             routines.RemoveAll(r => r.stopped);
-            foreach (var routine in routines.ToList()) if (routine.frame != frame && routine.resumeAt <= Time.time) Advance(routine);
+            foreach (var routine in routines.ToList())
+                if (!routine.stopped && routine.frame != frame && routine.resumeAt <= Time.time) Advance(routine);
             foreach (var obj in pendingDestroy.ToList()) DestroyNow(obj);
             pendingDestroy.Clear();
             if (pendingScene is int index) Load(index);
@@ -91,8 +92,11 @@ namespace UnityEngine
             throw new MissingFieldException(target.GetType().Name, field);
         }
 
-        private static List<MonoBehaviour> Live() => objects.Where(o => o.inScene && o.activeInHierarchy)
-            .SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => b.enabledNow).ToList();
+        /// <summary>The components of type T on active objects in the scene.</summary>
+        internal static List<T> Live<T>() => objects.Where(o => o.inScene && o.activeInHierarchy)
+            .SelectMany(o => o.components.OfType<T>()).ToList();
+
+        private static List<MonoBehaviour> Behaviours() => Live<MonoBehaviour>().Where(b => b.enabledNow).ToList();
 
         internal static void Send(MonoBehaviour target, string message, params object[] args)
         {

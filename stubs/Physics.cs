@@ -55,11 +55,9 @@ namespace UnityEngine
             Overlap(point, size / 2, 0, layerMask);
 
         private static Collider2D[] Overlap(Vector2 point, Vector2 halfSize, float radius, int layerMask) =>
-            Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 &&
+            Engine.Live<Collider2D>().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 &&
                 Overlaps(point, halfSize, radius, c.center, c.halfSize, c.radius2D)).ToArray();
 
-        private static IEnumerable<Collider2D> Colliders() => Engine.objects.Where(o => o.inScene && o.activeInHierarchy)
-            .SelectMany(o => o.components.OfType<Collider2D>()).ToList();
 
         /// <summary>Each shape is a box grown by a radius: a circle has no box, a box no radius.</summary>
         private static bool Overlaps(Vector2 centerA, Vector2 halfA, float radiusA, Vector2 centerB, Vector2 halfB, float radiusB)
@@ -75,10 +73,10 @@ namespace UnityEngine
         /// </summary>
         internal static void Step(float deltaTime)
         {
-            foreach (var body in Engine.objects.Where(o => o.inScene && o.activeInHierarchy).SelectMany(o => o.components.OfType<Rigidbody2D>()).ToList())
+            foreach (var body in Engine.Live<Rigidbody2D>())
                 if (!body.isKinematic) body.transform.position += (Vector3)(body.velocity * deltaTime);
 
-            var colliders = Colliders().ToList();
+            var colliders = Engine.Live<Collider2D>();
             var touching = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
