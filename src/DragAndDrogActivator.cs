@@ -23,7 +23,7 @@ public class DragAndDrogActivator : MonoBehaviour
         if (target != null && target.id == needId)
         {
             // Drop first so the carrier lets go before the object is destroyed.
-            target.Drop();
+            if (target.isPicked()) target.interactor.TryDrop();
             if (isDestroy) Destroy(target.gameObject);
             OnActivate?.Invoke();
         }

@@ -62,8 +62,9 @@ public class EnemyController : MonoBehaviour
 
         public void TakeDamage(int damage)
         {
-                // Damage is not ignored while inactive, so health can drop further below zero;
-                // Activate resets it to maxHealth anyway.
+                // Damage is ignored while inactive, so a grey enemy is not deactivated again and
+                // only one revive is pending.
+                if (!isActive) return;
                 health -= damage;
                 if (health <= 0)
                 {
@@ -81,8 +82,8 @@ public class EnemyController : MonoBehaviour
             StopAllCoroutines();
             if (isReactivatable)
             {
-                // Invoke is not cancelled by StopAllCoroutines, so a pending revive still fires
-                // after a second Deactivate, possibly twice.
+                // Invoke is not cancelled by StopAllCoroutines; TakeDamage ignores a grey enemy, so
+                // no second revive is scheduled.
                 Invoke(nameof(Activate), reactivateTime);
             }
         }
@@ -122,6 +123,7 @@ public class EnemyController : MonoBehaviour
                     {
                         isReactivatable = false;
                         Deactivate();
+                        yield break;
                     }
                     OnFinding.Invoke();
                     // Only the x sign of the direction is used, so movement is horizontal; a
@@ -156,24 +158,32 @@ public class EnemyController : MonoBehaviour
                 OnTook.Invoke();
                 while (isFoundTarget)
                 {
-                    while (!interactor.isDragItem())
+                    while (target != null && !interactor.isDragItem())
                     {
                         if (!locationZone.gameObject.activeSelf)
                         {
                             isReactivatable = false;
                             Deactivate();
+                            yield break;
                         }
                         movementComponent.movementInput =
                             ((Vector2) (target.position - transform.position).normalized).x;
                         interactor.TryDrag();
                         // A target that is null or back inside the zone clears isFoundTarget, but
-                        // this inner loop only ends once something is dragged.
+                        // this inner loop only ends once something is dragged or the target is gone.
                         if (target == null || locationZone.IsInZone(target))
                         {
                             isFoundTarget = false;
                         }
 
                         yield return null;
+                    }
+
+                    // A target destroyed on the way sends the enemy back to patrolling.
+                    if (!interactor.isDragItem())
+                    {
+                        isFoundTarget = false;
+                        break;
                     }
 
                     Debug.Log("Drag target!");

@@ -33,6 +33,7 @@ public class MovingPlatform : MonoBehaviour {
 
     public void StartMoving() {
         isActive = true;
+        StopAllCoroutines();
         StartCoroutine(Moving());
     }
 

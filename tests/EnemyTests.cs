@@ -8,17 +8,25 @@ public class EnemyTests
     public void EnemyCarriesTheBatteryToItsSpawnerWhichMakesANewEnemy()
     {
         EnemyController enemy = null;
-        GameObject battery = null;
+        GameObject battery = null, lost = null;
         EnemySpawner spawner = null;
+        int took = 0, put = 0;
         Load(() =>
         {
             var zone = Zone(14, 1, 10);
             spawner = Spawner(20, 1, zone);
-            enemy = Enemy(Obj("Enemy", 14, 1), zone, spawner).Set("isActivateSpawner", true);
-            battery = Battery(18, 1);
+            enemy = Enemy(Obj("Enemy", 14, 1), zone, spawner).Set("isActivateSpawner", true)
+                .Set("OnTook", Event(() => took++)).Set("OnPut", Event(() => put++));
+            lost = Battery(18.5f, 1);
+            battery = Battery(10, 1);
         });
 
+        // The farthest battery is taken first; destroyed on the way, it sends the enemy back to patrol.
+        Assert.True(RunUntil(() => took == 1));
+        Run(0.3f);
+        Object.Destroy(lost);
         Assert.True(RunUntil(() => battery.transform.parent == enemy.transform));
+        Assert.Equal(0, put);
         Assert.True(RunUntil(() => battery == null));
         Assert.Equal(20, enemy.transform.position.x, 0);
         Run(0.9f);
@@ -30,22 +38,41 @@ public class EnemyTests
     [Fact]
     public void EnemyStopsForGoodOnceItsZoneIsInactive()
     {
-        EnemyController enemy = null;
-        LocationZone zone = null;
-        int patrols = 0;
+        EnemyController enemy = null, pausing = null, fetching = null;
+        LocationZone zone = null, pauseZone = null, fetchZone = null;
+        GameObject battery = null;
+        int patrols = 0, took = 0;
         Load(() =>
         {
             zone = Zone(14, 1, 10);
             enemy = Enemy(Obj("Enemy", 14, 1), zone, null).Set("OnFinding", Event(() => patrols++));
+            pauseZone = Zone(14, 11, 10);
+            pausing = Enemy(Obj("Pausing", 14, 11), pauseZone, null).Set("OnFinding", Event(() => patrols++))
+                .Set("PatrolPath", new[] { new Vector3(14, 11), new Vector3(18, 11) });
+            fetchZone = Zone(14, 21, 10);
+            fetching = Enemy(Obj("Fetching", 14, 21), fetchZone, null).Set("OnTook", Event(() => took++));
+            battery = Battery(18, 21);
         });
         Run(0.2f);
 
         zone.gameObject.SetActive(false);
+        // The second enemy pauses at its first patrol point meanwhile.
+        pauseZone.gameObject.SetActive(false);
         Run(0.1f);
-        (float x, int before) = (enemy.transform.position.x, patrols);
+        (float x, float pausingX, int before) = (enemy.transform.position.x, pausing.transform.position.x, patrols);
         Run(2);
         Assert.Equal(Color.gray, enemy.GetComponent<SpriteRenderer>().color);
-        Assert.Equal((x, before), (enemy.transform.position.x, patrols));
+        Assert.Equal((x, pausingX, before), (enemy.transform.position.x, pausing.transform.position.x, patrols));
+
+        // On the way to a battery.
+        Assert.True(RunUntil(() => took == 1));
+        Run(0.2f);
+        fetchZone.gameObject.SetActive(false);
+        Run(0.1f);
+        float fetchingX = fetching.transform.position.x;
+        Run(3);
+        Assert.Equal(fetchingX, fetching.transform.position.x);
+        Assert.Null(battery.transform.parent);
     }
 
     [Fact]

@@ -137,12 +137,13 @@ public class PlayerTests
     {
         Player player = null;
         EnemyController near = null, far = null;
+        int patrols = 0;
         Load(() =>
         {
             player = Player(0, 1);
             player.Set("attackZones", new[] { player.gameObject.AddComponent<AttackZone>().Set("radius", 1.5f).Set("enemyLayer", (LayerMask)(1 << EnemyLayer)) });
             var zone = Zone(10, 1, 4);
-            near = Enemy(Obj("Near", 1, 1), zone, null);
+            near = Enemy(Obj("Near", 1, 1), zone, null).Set("OnFinding", Event(() => patrols++));
             far = Enemy(Obj("Far", 6, 1), zone, null);
         });
         Run(0.1f);
@@ -154,7 +155,12 @@ public class PlayerTests
         Assert.Equal(0, near.GetComponent<Rigidbody2D>().velocity.x);
         Assert.Equal(Color.white, far.GetComponent<SpriteRenderer>().color);
         Assert.NotEqual(0, far.GetComponent<Rigidbody2D>().velocity.x);
+        // A hit while grey schedules no second revive.
+        player.TryAttack();
         Run(0.6f);
         Assert.Equal(Color.white, nearColor.color);
+        int revived = patrols;
+        Run(0.6f);
+        Assert.Equal(revived, patrols);
     }
 }

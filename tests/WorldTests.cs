@@ -210,7 +210,7 @@ public class WorldTests
                 .Set("timeForSpot", 1f).Set("delayBtwSpot", 0.5f).Set("moveSpots", new[] { new Vector2(0, 0), new Vector2(4, 0) });
             stillPlatform = Obj("StillPlatform", 0, 3).transform;
             still = Obj("StillMover", 0, 3).AddComponent<MovingPlatform>().Set("platformT", stillPlatform)
-                .Set("timeForSpot", 1f).Set("moveSpots", new[] { new Vector2(0, 3), new Vector2(4, 3) });
+                .Set("timeForSpot", 1f).Set("moveSpots", new[] { new Vector2(0, 3), new Vector2(4, 3), new Vector2(8, 3) });
         });
 
         Run(1);
@@ -228,6 +228,12 @@ public class WorldTests
         still.MoveTo(1);
         Run(1.1f);
         Assert.Equal(4, stillPlatform.position.x, 3);
+
+        // A second StartMoving restarts the cycle instead of running two.
+        still.StartMoving();
+        still.StartMoving();
+        Run(1.5f);
+        Assert.InRange(stillPlatform.position.x, 1, 3);
     }
 
     [Fact]
