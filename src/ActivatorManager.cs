@@ -14,15 +14,15 @@ public class ActivatorManager : MonoBehaviour
     /// </summary>
     public void Check()
     {
-        bool allactive = true;
-        foreach (Activator ap in toggleActivators)
+        bool allActive = true;
+        foreach (Activator activator in toggleActivators)
         {
-            if (!ap.isActive)
+            if (!activator.isActive)
             {
-                allactive = false;
+                allActive = false;
                 break;
             }
         }
-        if (allactive) OnAllActive.Invoke();
+        if (allActive) OnAllActive.Invoke();
     }
 }

@@ -35,17 +35,17 @@ public class InventoryInterface : MonoBehaviour
     [SerializeField] private TextMeshProUGUI DescriptionText;
     public void AddItemInterface(Item item)
     {
-        ItemInterface itf = Instantiate(itemInterfacePrefab, itemListTransform).GetComponent<ItemInterface>();
-        if (itf != null)
+        ItemInterface itemInterface = Instantiate(itemInterfacePrefab, itemListTransform).GetComponent<ItemInterface>();
+        if (itemInterface != null)
         {
-            itemInterfaces.Add(itf);
+            itemInterfaces.Add(itemInterface);
             // Items are spaced by itemsOffset, starting half an offset in. With (0,-100), item 0
             // sits at (0,-50) and item 1 at (0,-150).
-            itf.GetComponent<RectTransform>().anchoredPosition = itemsOffset / 2 + 
+            itemInterface.GetComponent<RectTransform>().anchoredPosition = itemsOffset / 2 + 
                 new Vector2(itemsOffset.x * (itemInterfaces.Count - 1), itemsOffset.y * (itemInterfaces.Count - 1));
 
             // Passes the list index, not item.id, to the slot for selection.
-            itf.SetProperties(itemInterfaces.Count-1, item, inventoryManager);
+            itemInterface.SetProperties(itemInterfaces.Count-1, item, inventoryManager);
         }
     }
 

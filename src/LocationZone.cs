@@ -13,18 +13,18 @@ public class LocationZone : MonoBehaviour
     /// </summary>
     public Transform GetEnergyBattery()
     {
-        Collider2D[] target = GetInteractions();
+        Collider2D[] interactions = GetInteractions();
 
-        float maxDictance = 0;
+        float maxDistance = 0;
         Transform returnTarget = null;
-        foreach (var item in target)
+        foreach (var item in interactions)
         {
             if (item.GetComponent<EnergyBattery>() != null)
             {
                 // Strict comparison, so a battery exactly at the centre is never chosen.
-                if (Vector2.Distance(transform.position, item.transform.position) > maxDictance)
+                if (Vector2.Distance(transform.position, item.transform.position) > maxDistance)
                 {
-                    maxDictance = Vector2.Distance(transform.position, item.transform.position);
+                    maxDistance = Vector2.Distance(transform.position, item.transform.position);
                     returnTarget = item.transform;
                 }
             }

@@ -5,13 +5,13 @@ using UnityEngine;
 /// </summary>
 public class MovementAnimator : MonoBehaviour
 {
-    Animator an;
+    Animator animator;
 
     [SerializeField] private MovementComponent movementComponent;
     [SerializeField] private bool isRotate = true;
     private void Start()
     {
-        an = GetComponent<Animator>();
+        animator = GetComponent<Animator>();
     }
 
     #region isMethods
@@ -33,7 +33,7 @@ public class MovementAnimator : MonoBehaviour
     {
         if (movementComponent != null)
         {
-            an.SetBool("isMove",movementComponent.movementInput != 0);
+            animator.SetBool("isMove",movementComponent.movementInput != 0);
             if (isLookRight())
             {
                 // Turned 180 on Y to face right, the same convention as FlyingEnemy.
@@ -44,7 +44,7 @@ public class MovementAnimator : MonoBehaviour
                 movementComponent.transform.rotation = Quaternion.Euler(0, 0, 0);
                 
             }
-            an.SetBool("isJump", !movementComponent.isGrounded);
+            animator.SetBool("isJump", !movementComponent.isGrounded);
         }
     }
 }

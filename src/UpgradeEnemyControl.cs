@@ -52,7 +52,7 @@ public class UpgradeEnemyControl : MonoBehaviour
             target = locationZone.GetEnergyBattery();
         }
     }
-    #region СmethodTransitions
+    #region methodTransitions
 
     public bool isFoundTarget()
     {
