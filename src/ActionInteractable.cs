@@ -19,7 +19,7 @@ public class ActionInteractable : MonoBehaviour, IInteractable
         {
             OnInteract?.Invoke();
             // A one-shot disables its whole GameObject, so it can no longer be found.
-            isUsed = isInfinity ? false : true;
+            isUsed = !isInfinity;
             gameObject.SetActive(!isUsed);
         }
     }

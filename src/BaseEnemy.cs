@@ -95,7 +95,7 @@ public class BaseEnemy : MonoBehaviour
     private bool WalkTo(Vector3 point)
     {
         bool isReached = Mathf.Abs(point.x - transform.position.x) < 0.1f;
-        movementComponent.movementInput = isReached ? 0f : ((Vector2)(point - transform.position).normalized).x;
+        movementComponent.movementInput = isReached ? 0f : (point - transform.position).normalized.x;
         return isReached;
     }
 }

@@ -45,7 +45,7 @@ public class BaseEnemyStateMachine : MonoBehaviour {
 
             // Patrul comes first, so the machine starts in it; Sleep has no transitions and is not
             // listed, so it is never entered.
-            stateMachine.SetStates(new State[3] {
+            stateMachine.SetStates(new State[] {
                 Patrul,
                 ToTarget,
                 ToBase,

@@ -128,7 +128,7 @@ public class EnemyController : MonoBehaviour
                     OnFinding.Invoke();
                     // Only the x sign of the direction is used, so movement is horizontal; a
                     // patrol point differing only in y is never reached within 0.1 units.
-                    movementComponent.movementInput = ((Vector2)(PatrolPath[patrolPointId] - transform.position).normalized).x;
+                    movementComponent.movementInput = (PatrolPath[patrolPointId] - transform.position).normalized.x;
                     while (Vector2.Distance(transform.position, PatrolPath[patrolPointId]) > 0.1f)
                     {
                         if (!locationZone.gameObject.activeSelf)
@@ -167,7 +167,7 @@ public class EnemyController : MonoBehaviour
                             yield break;
                         }
                         movementComponent.movementInput =
-                            ((Vector2) (target.position - transform.position).normalized).x;
+                            (target.position - transform.position).normalized.x;
                         interactor.TryDrag();
                         // A target that is null or back inside the zone clears isFoundTarget, but
                         // this inner loop only ends once something is dragged or the target is gone.
@@ -188,7 +188,7 @@ public class EnemyController : MonoBehaviour
 
                     Debug.Log("Drag target!");
                     movementComponent.movementInput =
-                        ((Vector2)(spawner.transform.position - transform.position).normalized).x;
+                        (spawner.transform.position - transform.position).normalized.x;
                     while (Vector2.Distance(transform.position, spawner.transform.position) > 0.1f)
                     {
                         if (!locationZone.gameObject.activeSelf)

@@ -45,7 +45,7 @@ public class EnemySpawner : MonoBehaviour
 
     private void SpawnEnemy()
     {
-            var enemy = Instantiate(EnemyPrefab, (Vector3)((Vector2)transform.position + SpawnOffset), Quaternion.identity);
+            var enemy = Instantiate(EnemyPrefab, (Vector2)transform.position + SpawnOffset, Quaternion.identity);
             // The new enemy shares this spawner's zone and target type and gets default health 1.
             enemy.GetComponent<EnemyController>().SetParams(this, locationZone, needTargetType);
             isEnemySpawning = false;
@@ -57,7 +57,7 @@ public class EnemySpawner : MonoBehaviour
         Gizmos.DrawWireSphere(transform.position, BatteryDragZoneRadius);
         
         Gizmos.color = Color.red;
-        Gizmos.DrawSphere((Vector3)((Vector2)transform.position + SpawnOffset), 0.2f);
+        Gizmos.DrawSphere((Vector2)transform.position + SpawnOffset, 0.2f);
 
     }
     

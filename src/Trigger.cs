@@ -19,7 +19,7 @@ public class Trigger : MonoBehaviour
         {
             isInZone = true;
             // Either event ends a one-shot trigger, so after an enter, the leave never fires.
-            isEnd = isInfinite != true;
+            isEnd = !isInfinite;
             OnEnter?.Invoke();
         }
     }
@@ -29,7 +29,7 @@ public class Trigger : MonoBehaviour
         if (!isEnd)
         {
             isInZone = false;
-            isEnd = isInfinite != true;
+            isEnd = !isInfinite;
             OnLeave?.Invoke();
         }
     }
