@@ -25,7 +25,7 @@ public class DarkScreen : MonoBehaviour
             image.color = new Color(0, 0, 0, time / fadeTime);
             yield return null;
         }
-        image.color = new Color(0, 0, 0, 1);
+        image.color = Color.black;
         OnFadeIn?.Invoke();
     }
 }

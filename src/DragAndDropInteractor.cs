@@ -77,7 +77,7 @@ public class DragAndDropInteractor : MonoBehaviour
         {
            
             // Keeps the carried object upright every frame.
-            draggedInteractable.transform.rotation = Quaternion.Euler(0, 0, 0);
+            draggedInteractable.transform.rotation = Quaternion.identity;
 
         }
     }

@@ -79,7 +79,7 @@ public class InventoryInterface : MonoBehaviour
     {
         IconImage.sprite = null;
         // Fully transparent so no blank white box shows.
-        IconImage.color = new Color(0, 0, 0, 0);
+        IconImage.color = Color.clear;
         TitleText.text = "";
         DescriptionText.text = "";
     }

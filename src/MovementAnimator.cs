@@ -41,7 +41,7 @@ public class MovementAnimator : MonoBehaviour
             }
             else if (isLookLeft())
             {
-                movementComponent.transform.rotation = Quaternion.Euler(0, 0, 0);
+                movementComponent.transform.rotation = Quaternion.identity;
                 
             }
             animator.SetBool("isJump", !movementComponent.isGrounded);
